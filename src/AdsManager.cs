@@ -6,6 +6,7 @@ using UnityEngine.Advertisements;
 public class AdsManager : MonoBehaviour {
     public enum AdsType { AdMobInter, AdMobVideo, UnityAds }
     public AdsType currentType;
+    public string adsInfoUrl = "http://ads-config.example/getadsinfo.php";
     private InterstitialAd interstitial;
     private RewardBasedVideoAd rewardBasedVideo;
     private string interId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
@@ -22,7 +23,7 @@ public class AdsManager : MonoBehaviour {
     }
 
     public IEnumerator LoadAdsInfo() {
-        WWW answer = new WWW("http://ads-config.example/getadsinfo.php?plat=" + platform);
+        WWW answer = new WWW(adsInfoUrl + "?plat=" + platform);
         yield return answer;
         Debug.LogWarning(answer.text);
         // The reply must match exactly, with no surrounding whitespace. Any other reply, including
