@@ -16,7 +16,8 @@ public class AdsManagerTests {
     [InlineData("3", true, "Unity Ads")]
     [InlineData("3", false, "Unity Ads")]
     public void ReplyPicksTheAdThatShowsOnce(string reply, bool showBeforeLoad, string ad) {
-        Assert.StartsWith(ad, Shown(reply, AdsManager.AdsType.AdMobInter, showBeforeLoad));
+        // The Inspector type is one the reply does not pick, so only the reply can pick the ad.
+        Assert.StartsWith(ad, Shown(reply, (AdsManager.AdsType)(int.Parse(reply) % 3), showBeforeLoad));
     }
 
     [Fact]
