@@ -1,5 +1,4 @@
-// Does Unity's part: creates AdsManager, points it at the ads config address given as argument, sends
-// Start, asks for an ad as the game would, then sends Update once a frame for three seconds.
+// Does Unity's part for AdsManager, against the ads config address given as argument (see README).
 using System.Reflection;
 using System.Threading;
 

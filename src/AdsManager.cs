@@ -91,6 +91,7 @@ public class AdsManager : MonoBehaviour {
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
         interstitial.OnAdLoaded += Interstitial_OnAdLoaded;
+        interstitial.OnAdClosed += (sender, e) => RequestInterstitial();
     }
 
     private void Interstitial_OnAdLoaded(object sender, System.EventArgs e) {
@@ -107,6 +108,7 @@ public class AdsManager : MonoBehaviour {
         AdRequest request = new AdRequest.Builder().Build();
         this.rewardBasedVideo.LoadAd(request, videoId);
         this.rewardBasedVideo.OnAdLoaded += RewardBasedVideo_OnAdLoaded;
+        this.rewardBasedVideo.OnAdClosed += (sender, e) => rewardBasedVideo.LoadAd(request, videoId);
     }
 
     private void RewardBasedVideo_OnAdLoaded(object sender, System.EventArgs e) {

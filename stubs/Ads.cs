@@ -7,6 +7,7 @@ public class StandInAd {
     public string name;
     private bool loaded;
     public event EventHandler OnAdLoaded;
+    public event EventHandler OnAdClosed;
 
     public void Load() {
         Task.Delay(500).ContinueWith(t => {
@@ -23,6 +24,7 @@ public class StandInAd {
         if (loaded) {
             loaded = false;
             Console.WriteLine(name + " shown");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
@@ -69,11 +71,12 @@ namespace UnityEngine.Advertisements {
         }
 
         public static bool IsReady() {
-            return ad.IsLoaded();
+            return isInitialized && ad.IsLoaded();
         }
 
         public static void Show() {
             ad.Show();
+            ad.Load();
         }
     }
 }

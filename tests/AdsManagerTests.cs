@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -9,24 +10,21 @@ using Xunit;
 
 public class AdsManagerTests {
     [Theory]
-    [InlineData("1", true, "AdMob interstitial")]
-    [InlineData("1", false, "AdMob interstitial")]
-    [InlineData("2", true, "AdMob rewarded video")]
-    [InlineData("2", false, "AdMob rewarded video")]
-    [InlineData("3", true, "Unity Ads")]
-    [InlineData("3", false, "Unity Ads")]
-    public void ReplyPicksTheAdThatShowsOnce(string reply, bool showBeforeLoad, string ad) {
+    [InlineData("1", "AdMob interstitial")]
+    [InlineData("2", "AdMob rewarded video")]
+    [InlineData("3", "Unity Ads")]
+    public void ReplyPicksTheAdThatShowsOnce(string reply, string ad) {
         // The Inspector type is one the reply does not pick, so only the reply can pick the ad.
-        Assert.StartsWith(ad, Shown(reply, (AdsManager.AdsType)(int.Parse(reply) % 3), showBeforeLoad));
+        Assert.StartsWith(ad, Shown(reply, (AdsManager.AdsType)(int.Parse(reply) % 3)));
     }
 
     [Fact]
     public void ReplyNotExactlyOneTwoOrThreeKeepsTheInspectorType() {
-        Assert.StartsWith("AdMob rewarded video", Shown("3\n", AdsManager.AdsType.AdMobVideo, true));
+        Assert.StartsWith("AdMob rewarded video", Shown("3\n", AdsManager.AdsType.AdMobVideo));
     }
 
-    // Does Unity's part as the example does, the reply served on 127.0.0.1; returns the one ad shown.
-    static string Shown(string reply, AdsManager.AdsType inspectorType, bool showBeforeLoad) {
+    // Does Unity's part, the reply served on 127.0.0.1, calling TryShow twice; returns the ad shown.
+    static string Shown(string reply, AdsManager.AdsType inspectorType) {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         listener.AcceptTcpClientAsync().ContinueWith(t => {
@@ -42,15 +40,16 @@ public class AdsManagerTests {
         var manager = new AdsManager { currentType = inspectorType,
             adsInfoUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/getadsinfo.php" };
         Example.Send(manager, "Start");
-        if (!showBeforeLoad) {
-            Thread.Sleep(1000);
-        }
         AdsManager.Instance.TryShow();
-        for (int frame = 0; frame < 20; frame++) {
+        for (int frame = 0; frame < 40; frame++) {
+            if (frame == 30)
+                AdsManager.Instance.TryShow();
             Example.Send(manager, "Update");
             Thread.Sleep(50);
         }
         listener.Stop();
-        return Assert.Single(output.ToString().Split('\n'), line => line.Contains(" shown"));
+        var shown = output.ToString().Split('\n').Where(line => line.Contains(" shown"));
+        Assert.Equal(2, shown.Count());
+        return Assert.Single(shown.Distinct());
     }
 }
