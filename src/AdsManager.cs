@@ -38,6 +38,7 @@ public class AdsManager : MonoBehaviour {
         else if (answer.text == "3") {
             currentType = AdsType.UnityAds;
         }
+        answer.Dispose();
         Request();
         yield break;
     }

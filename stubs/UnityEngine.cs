@@ -18,7 +18,7 @@ namespace UnityEngine {
     }
 
     // A real HTTP GET of the address; on any failure text is "", as in Unity.
-    public class WWW {
+    public class WWW : IDisposable {
         public string text = "";
 
         public WWW(string url) {
@@ -27,5 +27,7 @@ namespace UnityEngine {
             }
             catch { }
         }
+
+        public void Dispose() { }
     }
 }

@@ -14,7 +14,7 @@ public class AdsManagerTests {
     [InlineData("2", "AdMob rewarded video")]
     [InlineData("3", "Unity Ads")]
     public void ReplyPicksTheAdThatShowsOnce(string reply, string ad) {
-        // The Inspector type is one the reply does not pick, so only the reply can pick the ad.
+        // An Inspector type that the reply does not pick.
         Assert.StartsWith(ad, Shown(reply, (AdsManager.AdsType)(int.Parse(reply) % 3)));
     }
 
@@ -36,7 +36,7 @@ public class AdsManagerTests {
         });
         var output = new StringWriter();
         Console.SetOut(output);
-        Advertisement.isInitialized = false; // each run starts as a new game would
+        Advertisement.isInitialized = false;
         var manager = new AdsManager { currentType = inspectorType,
             adsInfoUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/getadsinfo.php" };
         Example.Send(manager, "Start");
